@@ -89,7 +89,8 @@ namespace UnityEngine
 
         public static void Run(TextReader input)
         {
-            Frame();
+            if (time == 0f) Frame(); // the scene's first frame
+
             string line;
             while (!quit && (line = input.ReadLine()) != null)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -27,6 +28,8 @@ public abstract class GameTest
     protected static string Run(string script) => Host.Run(script);
     protected static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
     protected static Vector3 Position(string name) => Host.Find(name).transform.position;
+    protected static SelfGyroControl Self => Get<SelfGyroControl>("SelfGyro0(Clone)");
+    protected static EnemyGyroControl Enemy => Host.All().Where(g => g.activeInHierarchy).Select(g => g.GetComponent<EnemyGyroControl>()).First(e => e != null);
     protected string PlayerJson => File.ReadAllText(Path.Combine(dataPath, "player.json"));
 
     // 写入一个已有玩家
