@@ -90,7 +90,6 @@ namespace UnityEngine
         public static void Run(TextReader input)
         {
             if (time == 0f) Frame(); // the scene's first frame
-
             string line;
             while (!quit && (line = input.ReadLine()) != null)
             {
