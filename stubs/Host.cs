@@ -32,7 +32,7 @@ namespace UnityEngine
             quit = false;
         }
 
-        public static void Print(string line) => output.WriteLine(line);
+        internal static void Print(string line) => output.WriteLine(line);
         internal static string F(float f) => f.ToString("0.##", CultureInfo.InvariantCulture);
 
         public static IEnumerable<GameObject> All() => roots.ToList().SelectMany(All);
