@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace ByteDance.Union
 {
-    public enum AdOrientation { Vertical, Horizontal }
+    public enum AdOrientation { Vertical }
 
     public static class SDK
     {
