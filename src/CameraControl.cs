@@ -37,7 +37,7 @@ public class CameraControl : MonoBehaviour {
             var p1 = direction / Mathf.Tan(thisCamera.fieldOfView / 2 * Mathf.Deg2Rad) + 30;
             if (height > direction)
             {
-                p1 = p1 / (thisCamera.aspect);
+                p1 = (height / Mathf.Tan(thisCamera.fieldOfView / 2 * Mathf.Deg2Rad) + 30) / (thisCamera.aspect);
             }
 
             var cameraPos = new Vector3(pos.x, p1, pos.z);

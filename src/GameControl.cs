@@ -38,6 +38,7 @@ public class GameControl : MonoBehaviour
     public GameObject criteTextP; // 暴击文本Prefab
 
     private Coroutine criteCoroutine;
+    private Coroutine resultCoroutine; // 获取游戏结果协程
 
     public StartGameControl startGameControl; // 开始游戏控制
     public ResultControl resultControl; // 游戏结果控制
@@ -49,6 +50,10 @@ public class GameControl : MonoBehaviour
             if (criteCoroutine != null)
             {
                 StopCoroutine(criteCoroutine);
+            }
+            if (resultCoroutine != null)
+            {
+                StopCoroutine(resultCoroutine);
             }
             if (selfGyroControl != null)
             {
@@ -208,7 +213,7 @@ public class GameControl : MonoBehaviour
     // 开始获取游戏结果
     public void StartGetResult(bool isWin)
     {
-        StartCoroutine(GetResult(isWin));
+        resultCoroutine = StartCoroutine(GetResult(isWin));
     }
 
     /// <summary>

@@ -33,11 +33,11 @@ public class GameHUDControl : MonoBehaviour
         // 改变名字
         nameText.text = name;
         // 改变血量条
-        healthBarControl.ChangeValue(health / 100f);
+        healthBarControl.ChangeValue(1f); // 开始时满血
         sumHealth = health;
         this.health = health;
         // 改变能量值条
-        energyBarControl.ChangeValue(energy / 100f);
+        energyBarControl.ChangeValue(1f); // 开始时满能量
         sumEnergy = energy;
         this.energy = energy;
     }
@@ -54,9 +54,7 @@ public class GameHUDControl : MonoBehaviour
         {
             this.health = sumHealth;
         }
-        // Uses the same fixed 100 scale as Init, so a top with 150 health would overflow the bar
-        // until it drops below 100.
-        healthBarControl.ChangeValue(this.health / 100f);
+        healthBarControl.ChangeValue((float)this.health / sumHealth);
     }
 
     // 添加能量值
@@ -71,7 +69,7 @@ public class GameHUDControl : MonoBehaviour
         {
             this.energy = sumEnergy;
         }
-        energyBarControl.ChangeValue(this.energy / 100f);
+        energyBarControl.ChangeValue((float)this.energy / sumEnergy);
     }
 
 }

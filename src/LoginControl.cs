@@ -68,10 +68,9 @@ public class LoginControl : MonoBehaviour
     private long startLostFocusTicks; // 开始失去焦点Ticks
 
     /// <summary>
-    /// This field is initialised when the object is constructed. Some Unity versions do not allow
-    /// Application.persistentDataPath outside the main thread or before Awake.
+    /// Set in Start: Unity does not allow Application.persistentDataPath in a field initialiser.
     /// </summary>
-    private string playerPath = Application.persistentDataPath + "/player.json"; // 玩家信息路径
+    private string playerPath; // 玩家信息路径
     private Dictionary<string, Player> playersDic = new Dictionary<string, Player>(); // 存储所有玩家信息的字典
 
     private CanvasGroup canvasGroup; // 画布组
@@ -89,6 +88,7 @@ public class LoginControl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        playerPath = Application.persistentDataPath + "/player.json";
         // 如果玩家信息文件存在
         if (File.Exists(playerPath))
         {

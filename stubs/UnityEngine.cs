@@ -69,7 +69,10 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            var component = new T { gameObject = this };
+            Application.constructing = true;
+            var component = new T();
+            Application.constructing = false;
+            component.gameObject = this;
             components.Add(component);
             return component;
         }
@@ -292,9 +295,13 @@ namespace UnityEngine
 
     public static class Application
     {
+        internal static bool constructing;
+
         // The folder that UNITY_PERSISTENT_DATA_PATH names, else SaveData in the current directory.
-        public static string persistentDataPath =>
-            Directory.CreateDirectory(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? "SaveData").FullName;
+        // As in Unity, a component's constructor or field initialiser may not read it.
+        public static string persistentDataPath => constructing
+            ? throw new InvalidOperationException("persistentDataPath may not be read while a component is constructed; read it in Awake or Start")
+            : Directory.CreateDirectory(Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH") ?? "SaveData").FullName;
 
         public static void Quit() => Host.quit = true;
     }

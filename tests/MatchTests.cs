@@ -14,7 +14,7 @@ public class MatchTests : GameTest
         Assert.Contains("SelfNameText \"bob\"", output);
         Assert.Matches("EnemyHeadPhotoImage sprite=EnemyGyro\\d+\n", output);
         Assert.Matches("EnemyNameText \"(小明|小红|阿强|大卫)\"", output);
-        Assert.Equal(3, output.Split("HealthBarFill sprite=BarFill fill=0.6\n").Length);
+        Assert.Equal(3, output.Split("HealthBarFill sprite=BarFill\n").Length);
         Assert.Equal(3, output.Split("EnergyBarFill sprite=BarFill\n").Length);
         Assert.Matches("Ground sprite=Ground\\d", output);
         Assert.Equal(new Vector3(-10f, 0f, 0f), Position("SelfGyro0(Clone)"));
@@ -41,7 +41,7 @@ public class MatchTests : GameTest
         Start(Login + "click StartGameButton");
         EnemyGyroControl enemy = Enemy;
         string output = Run("click IceButton\nshow Game\nshow " + enemy.gameObject.name);
-        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.42", output); // 20 * (100 - 10) / 100 = 18
+        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.7", output); // 20 * (100 - 10) / 100 = 18, 42/60
         Assert.Contains("SelfEnergyBarFill sprite=BarFill fill=0.8", output);
         Assert.Contains("GodButton disabled", output);
         Assert.Contains("Ice(Clone) at", output);
@@ -50,7 +50,7 @@ public class MatchTests : GameTest
         Assert.Equal(x, enemy.transform.position.x); // 冰冻2秒
         Assert.DoesNotContain("disabled", Run("drag Joystick 100 300\nwait 3\nshow Game")); // 远离对手，能量回满
         output = Run("click FireButton\nshow Game\nshow " + enemy.gameObject.name);
-        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.24", output);
+        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.4", output);
         Assert.Contains("FireBall(Clone) at", output);
         Assert.Contains("GodButton disabled", output);
     }
@@ -62,8 +62,8 @@ public class MatchTests : GameTest
         Assert.InRange(Enemy.transform.position.x, -0.5f, 0.5f); // 每秒5
         string output = Run("wait 1.5\nshow SelfGyro0(Clone)\nshow Game");
         Assert.Contains("FireBall(Clone) at", output);
-        Assert.Contains("SelfHealthBarFill sprite=BarFill fill=0.24", output); // 火焰和碰撞
-        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.42", output); // 碰撞
+        Assert.Contains("SelfHealthBarFill sprite=BarFill fill=0.4", output); // 火焰和碰撞
+        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.7", output); // 碰撞
         Assert.Equal(-12f, Position("SelfGyro0(Clone)").x); // 被推开2
     }
 
@@ -93,7 +93,7 @@ public class MatchTests : GameTest
         Start(Login + "click StartGameButton");
         Self.Hurt(1);
         Enemy.Hurt(1);
-        Assert.Equal(3, Run("show Game").Split("HealthBarFill sprite=BarFill fill=0.59\n").Length);
+        Assert.Equal(3, Run("show Game").Split("HealthBarFill sprite=BarFill fill=0.98\n").Length);
         Enemy.Hurt(1000);
         Enemy.Hurt(1000);
         Run("wait 4");

@@ -21,21 +21,21 @@ public class ResultTests : GameTest
         Assert.False(crite.isPlaying);
         Assert.Contains("Electro(Clone) at", output);
         Assert.Contains("CriteText(Clone) at", output);
-        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.24", output); // 两次伤害
+        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.4", output); // 两次伤害
         output = Run("wait 1\nshow");
         Assert.DoesNotContain("Electro(Clone)", output);
         Assert.DoesNotContain("CriteText(Clone)", output);
         Assert.InRange(WaitCrite(clickTime), 30f, 30.2f); // 结束后30秒
         output = Run("wait 3.6\nshow SelfGyro0(Clone)\nshow SelfHealthBar");
         Assert.Contains("Electro(Clone) at", output);
-        Assert.Contains("SelfHealthBarFill sprite=BarFill fill=0.24", output);
+        Assert.Contains("SelfHealthBarFill sprite=BarFill fill=0.4", output);
     }
 
     [Fact]
     public void MatchEndsWithExplosionResultStarsAndSave()
     {
         string output = Start(Login + "click StartGameButton\nclick GodButton\nshow EnemyHealthBar\nwait 4\nshow");
-        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.06", output); // 绝技三次伤害
+        Assert.Contains("EnemyHealthBarFill sprite=BarFill fill=0.1", output); // 绝技三次伤害
         Assert.Contains("Explosion(Clone) at", output);
         Assert.DoesNotContain("ResultText", output);
         output = Run("wait 3\nshow Result");
