@@ -88,7 +88,7 @@ public class LoginControl : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        playerPath = Application.persistentDataPath + "/player.json";
+        playerPath = Application.persistentDataPath + "/player.json"; // 获取玩家信息路径
         // 如果玩家信息文件存在
         if (File.Exists(playerPath))
         {
